@@ -7,7 +7,9 @@ namespace zalrerix {
         /// <summary> 通常の英数字キー  </summary>
         GRAPH_KEY,
         /// <summary> 制御キー </summary>
-        CONTROL_KEY
+        CONTROL_KEY,
+        /// <summary> 割り当てなし </summary>
+        NON_ASSIGN
     }
 
     /// <summary> 
