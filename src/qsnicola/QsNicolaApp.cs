@@ -119,6 +119,7 @@ namespace zalrerix.qsnicola
 
             m_accessor = WinAPI.MapViewOfFile(hMmf, WinAPI.FILE_MAP_READ | WinAPI.FILE_MAP_WRITE, 0, 0, 0/*size all*/);
             SharedMemory.SetAccessor(m_accessor);
+            start_uia_listening();
             reset_controls_from_registry();
             
             // Windows 8 から IME_ACCESSOR_CICERO_HOOK が使用不可に。していた場合変更する
