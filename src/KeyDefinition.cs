@@ -226,26 +226,29 @@ namespace zalrerix
                 update_key_from_element(new_map, elem, 0);
             }
 
+            bool separate_shift;
             XmlNode node_mod;
             node_mod = doc.SelectSingleNode("//keyMap[@modifiers='shiftL']");
             if (node_mod != null) {
-                UseSeparateShift = true;
+                separate_shift = true;
             }
              else
             {
-                // With neither "shiftL" nor "shift" present, node_mod is null and the SelectNodes
-                // call below throws.
+                // With neither "shiftL" nor "shift" present, node_mod is null and no shifted map
+                // is read.
                 node_mod = doc.SelectSingleNode("//keyMap[@modifiers='shift']");
-                UseSeparateShift = false;
+                separate_shift = false;
             }
 
-            foreach (XmlNode node in node_mod.SelectNodes("./map"))
-            {
-                XmlElement elem = (XmlElement)node;
-                update_key_from_element(new_map, elem, 1);
+            if (node_mod != null) {
+                foreach (XmlNode node in node_mod.SelectNodes("./map"))
+                {
+                    XmlElement elem = (XmlElement)node;
+                    update_key_from_element(new_map, elem, 1);
+                }
             }
 
-            if (UseSeparateShift) {
+            if (separate_shift) {
                 foreach (XmlNode node in doc.SelectNodes("//keyMap[@modifiers='shiftR']/map"))
                 {
                     XmlElement elem = (XmlElement)node;
@@ -255,8 +258,8 @@ namespace zalrerix
 
             this.FileDescription = desc_str;
             this.LayoutName = layout_name;
-            // The useSeparateShift attribute wins over the UseSeparateShift value guessed from the
-            // keyMap names above; anything other than "true" counts as false.
+            // The useSeparateShift attribute wins over the value guessed from the keyMap names
+            // above; anything other than "true" counts as false.
             this.UseSeparateShift = (use_separate_shift == "true" ? true : false);
             this.key_map = new_map;
 

@@ -299,8 +299,7 @@ namespace zalrerix.qsnicola {
             if (res.HasValue && res.Value) {
                 // ダイアログでOKを押した場合 
                 zalrerix.qsnicola.Properties.Settings bindings = (zalrerix.qsnicola.Properties.Settings)DataContext;
-                // Passes _layout directly, which stays null unless Layout has been read.
-                bindings.set_left_oya_scan(_layout, dlg.key_scan);
+                bindings.set_left_oya_scan(Layout, dlg.key_scan);
             }
         }
 
@@ -314,7 +313,7 @@ namespace zalrerix.qsnicola {
             if (res.HasValue && res.Value) {
                 // ダイアログでOKを押した場合 
                 zalrerix.qsnicola.Properties.Settings bindings = (zalrerix.qsnicola.Properties.Settings)DataContext;
-                bindings.set_right_oya_scan(_layout, dlg.key_scan);
+                bindings.set_right_oya_scan(Layout, dlg.key_scan);
             }
         }
         
