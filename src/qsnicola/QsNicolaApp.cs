@@ -53,7 +53,7 @@ namespace zalrerix.qsnicola
                 hPrivNs = IntPtr.Zero;
             }
         }
-        private static void activate_window(Process target_proc, string wnd_class_name)
+        private static void activate_window(Process target_proc, string wnd_title)
         {
             IntPtr target_wnd = IntPtr.Zero;
             WinAPI.EnumWindows(new WinAPI.EnumWindowsProc((hWnd, lParam) => {
@@ -62,7 +62,7 @@ namespace zalrerix.qsnicola
                 if (wnd_pid == target_proc.Id) {
                     StringBuilder sb = new StringBuilder(1000);
                     if (WinAPI.GetWindowText(hWnd, sb, sb.Capacity) > 0) {
-                        if (sb.ToString().IndexOf(wnd_class_name) >= 0) {
+                        if (sb.ToString().IndexOf(wnd_title) >= 0) {
                             target_wnd = hWnd;
                             return 0;
                         }

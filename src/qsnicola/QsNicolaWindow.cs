@@ -79,8 +79,8 @@ namespace zalrerix.qsnicola {
             }
 
             IntPtr hWnd = new System.Windows.Interop.WindowInteropHelper(this).Handle;
-            HwndSource hwndSouce = HwndSource.FromHwnd(hWnd);
-            hwndSouce.AddHook(new HwndSourceHook(wndProc));
+            HwndSource hwndSource = HwndSource.FromHwnd(hWnd);
+            hwndSource.AddHook(new HwndSourceHook(wndProc));
 
             // The window is raised from the tray by another process posting this message; without
             // allowing it through the message filter, a sender at lower integrity would have it
@@ -351,7 +351,7 @@ namespace zalrerix.qsnicola {
             update_oya_buttons();
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void en_clearButton_Click(object sender, RoutedEventArgs e)
         {
             zalrerix.qsnicola.Properties.Settings bindings = (zalrerix.qsnicola.Properties.Settings)this.DataContext;
             // Clears both the saved file name and the held map, so OK then applies no alphanumeric
@@ -361,13 +361,13 @@ namespace zalrerix.qsnicola {
             key_map_alnum = null;
         }
 
-        private void imeStatusColorButton_Click_1(object sender, RoutedEventArgs e)
+        private void imeStatusColorButton_Click(object sender, RoutedEventArgs e)
         {
             var colorDialog = new WF.ColorDialog();
             colorDialog.ShowDialog();
         }
 
-        private void CheckBox_OnChanged(object sender, RoutedEventArgs e) {
+        private void caretCheckBox_OnChanged(object sender, RoutedEventArgs e) {
             // Casts the sender to CheckBox and reads Value; a null IsChecked would throw here.
             var isChecked = (sender as CheckBox).IsChecked.Value;
 
