@@ -26,9 +26,9 @@ namespace zalrerix
             { (ushort)(EVKey.VK_DELETE),      "DELETE" },
             { (ushort)(EVKey.VK_APPS),      "Apps" },
 
-            { (ushort)0xF0,   "英数"},
-            { (ushort)0xF2,   "ひらがな"},
-            { (ushort)0xF3,   "半角/全角"},
+            { 0xF0,   "英数"},
+            { 0xF2,   "ひらがな"},
+            { 0xF3,   "半角/全角"},
         };
 
         public string Name { get { return _name; } }
@@ -63,8 +63,7 @@ namespace zalrerix
                     key_status[(byte)EVKey.VK_SHIFT] = key_status[(byte)EVKey.VK_LSHIFT] = key_status[(byte)EVKey.VK_RSHIFT] = 0x80;
                 }
 
-                uint wScanCode = default(uint);
-                int nStringLength = WinAPI.ToUnicode(vk_code, wScanCode, key_status, buf, 20, default(uint));
+                WinAPI.ToUnicode(vk_code, 0, key_status, buf, buf.Capacity, 0);
                 
                 // The return count is ignored; the buffer's contents are returned as they are.
                 return buf.ToString();

@@ -260,7 +260,7 @@ namespace zalrerix
             this.LayoutName = layout_name;
             // The useSeparateShift attribute wins over the value guessed from the keyMap names
             // above; anything other than "true" counts as false.
-            this.UseSeparateShift = (use_separate_shift == "true" ? true : false);
+            this.UseSeparateShift = use_separate_shift == "true";
             this.key_map = new_map;
 
             return true;

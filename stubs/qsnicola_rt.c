@@ -15,7 +15,7 @@ __declspec(dllexport) HANDLE __stdcall create_mmf(const wchar_t *name, int need_
     *ns_handle = NULL;
     *error = 0;
 
-    /* step 1: the file mapping; on failure the last error is left as CreateFileMapping set it */
+    /* the file mapping; on failure the last error is left as CreateFileMapping set it */
     h = CreateFileMappingW(INVALID_HANDLE_VALUE, NULL, PAGE_READWRITE, 0, (DWORD)need_size, name);
     if (h == NULL) {
         *error = 1;

@@ -500,9 +500,8 @@ namespace zalrerix.qsnicola
             Settings settings = Settings.Default;
             settings.Reload();
 
-            CLayout kbd = null;
-            settings.set_left_oya_scan(kbd, settings.LeftOyaKeyScan);
-            settings.set_right_oya_scan(kbd, settings.RightOyaKeyScan);
+            settings.set_left_oya_scan(null, settings.LeftOyaKeyScan);
+            settings.set_right_oya_scan(null, settings.RightOyaKeyScan);
         }
 
 
